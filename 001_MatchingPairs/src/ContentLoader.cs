@@ -312,17 +312,17 @@ namespace Matching_Pairs
                 if (ControllerManager.aJustPressed1 || ControllerManager.startJustPressed1 || ControllerManager.aJustPressed2 || ControllerManager.startJustPressed2)//starts game mode selection screen
                 {
                     setUp = false;
-                    ChangeState(GameState.GameModeSelectMenu);
+                    ChangeState(GameState.PickGameMode);
                 }
             }
-            // The Options entry skips the timer check, so it can open on the same press that set
+            // The Gallery entry skips the timer check, so it can open on the same press that set
             // up player two.
             if (selectedItem == 1)
             {
-                if (ControllerManager.aJustPressed1 || ControllerManager.startJustPressed1 || ControllerManager.aJustPressed2 || ControllerManager.startJustPressed2) //starts Options Menu
+                if (ControllerManager.aJustPressed1 || ControllerManager.startJustPressed1 || ControllerManager.aJustPressed2 || ControllerManager.startJustPressed2) //opens the gallery
                 {
                     Gallery.Reset();
-                    ChangeState(GameState.Options);
+                    ChangeState(GameState.Gallery);
                 }
             }
 
@@ -330,7 +330,7 @@ namespace Matching_Pairs
             {
                 if (ControllerManager.aJustPressedAny || ControllerManager.startJustPressedAny || ControllerManager.aJustPressed2 || ControllerManager.startJustPressed2) //starts How to play Screen.
                 {
-                    ChangeState(GameState.HowToPlay);
+                    ChangeState(GameState.InstructionScreen);
                 }
             }
             if (selectedItem == 3 && timer <= 0)
@@ -394,7 +394,7 @@ namespace Matching_Pairs
         {
             background.Draw(spriteBatch);
             // Only the background is drawn while game mode select is active.
-            if (currentState == GameState.GameModeSelectMenu)
+            if (currentState == GameState.PickGameMode)
             {
                 return;
             }
@@ -402,7 +402,7 @@ namespace Matching_Pairs
             {
                 foreach (Sprite card in cardSprites)
                 {
-                    if (currentState == GameState.GameModeSelectMenu)
+                    if (currentState == GameState.PickGameMode)
                     {
                         break;
                     }

@@ -153,7 +153,7 @@ namespace Matching_Pairs
 
            #endregion
 
-           pressStartScreen = new PressStartScreen(Content, "Menu/Mainmenu/MatchingPairMenu");
+           pressStartScreen = new PressStartScreen(Content, "Menu//MainMenu//MatchingPairMenu");
 
            mainMenu = new MainMenu(
            new Vector2(0, 292), 6, 4, Vector2.One,
@@ -245,32 +245,32 @@ namespace Matching_Pairs
 
             switch (gameState)
             {
-                case GameState.Preamble:
+                case GameState.TitleScreen:
                     introVidManager.Update(gameTime);
                     break;
 
-                case GameState.PressStart:
+                case GameState.PressStartScreen:
                     if (this.IsActive)
                     {
                         pressStartScreen.Update(gameTime);
                     }
                     break;
 
-                case GameState.Instructions:
+                case GameState.InstructionScreen:
                     if (this.IsActive)
                     {
                         Instructions.Update(gameTime);
                     }
                     break;
 
-                case GameState.Meta:
+                case GameState.Gallery:
                     if (this.IsActive)
                     {
                         Gallery.Update(gameTime);
                     }
                     break;
 
-                case GameState.GameModes:
+                case GameState.PickGameMode:
                     if (this.IsActive)
                     {
                         subMenu.Update(gameTime);
@@ -284,7 +284,7 @@ namespace Matching_Pairs
                     }
                     break;
 
-                case GameState.SubGame:
+                case GameState.PlayingState:
                     // Runs even when the window is inactive so player two can still be assigned.
                     UpdateControllerNotConnectedTwo(gameTime);
                     if (this.IsActive)
@@ -338,15 +338,15 @@ namespace Matching_Pairs
 
             switch (gameState)
             {
-                case GameState.Preamble:
+                case GameState.TitleScreen:
                     introVidManager.Draw(gameTime, spriteBatch);
                     break;
 
-                case GameState.PressStart:
+                case GameState.PressStartScreen:
                     pressStartScreen.Draw(spriteBatch, gameTime);
                     break;
 
-                case GameState.GameModes:
+                case GameState.PickGameMode:
                     subMenu.Draw(spriteBatch, gameTime);
                     break;
 
@@ -354,15 +354,15 @@ namespace Matching_Pairs
                     mainMenu.Draw(spriteBatch, gameTime);
                     break;
 
-                case GameState.Instructions:
+                case GameState.InstructionScreen:
                     Instructions.Draw(spriteBatch, gameTime);
                     break;
 
-                case GameState.Meta:
+                case GameState.Gallery:
                     Gallery.Draw(spriteBatch, gameTime);
                     break;
 
-                case GameState.SubGame:
+                case GameState.PlayingState:
                     gameModeManager.Draw(spriteBatch);
                     break;
 
@@ -431,7 +431,7 @@ namespace Matching_Pairs
             }
 
             // checks if that controller is true for playerone
-            if (StateManager.currentState != GameState.Preamble && StateManager.currentState != GameState.PressStart)
+            if (StateManager.currentState != GameState.TitleScreen && StateManager.currentState != GameState.PressStartScreen)
             {
                 if (ControllerManager.playerOneAvailable == false)
                 {
@@ -452,9 +452,9 @@ namespace Matching_Pairs
         private void UpdateControllerNotConnectedTwo(GameTime gameTime)
         {
             //if controller two defaults to true, returns setting to false when no qualifying gamemode is loaded
-            if (ControllerManager.playerTwoAvailable == false && StateManager.currentState == GameState.SubGame)
+            if (ControllerManager.playerTwoAvailable == false && StateManager.currentState == GameState.PlayingState)
             {
-                if (StateManager.currentMode == GameMode.PlayerVsPlayer || StateManager.currentMode == GameMode.CoOperation)
+                if (StateManager.currentMode == GameMode.MultiPlayer || StateManager.currentMode == GameMode.MultiplayerSpeed)
                 {
                     ControllerManager.ControllerSetupPlayerTwo(gameTime);
                 }
@@ -470,7 +470,7 @@ namespace Matching_Pairs
         {
             GamePadState gpState;
             //--------------------------------Controller check for drawing logic
-            if (StateManager.currentState != GameState.Preamble && StateManager.currentState != GameState.PressStart)
+            if (StateManager.currentState != GameState.TitleScreen && StateManager.currentState != GameState.PressStartScreen)
             {
                 if (ControllerManager.playerOneAvailable == false)
                 {
@@ -484,7 +484,7 @@ namespace Matching_Pairs
                 }
             }
 
-            if (StateManager.currentState != GameState.Preamble && StateManager.currentState != GameState.PressStart)
+            if (StateManager.currentState != GameState.TitleScreen && StateManager.currentState != GameState.PressStartScreen)
             {
                 if (ControllerManager.playerOneAvailable == false)
                 {
@@ -507,9 +507,9 @@ namespace Matching_Pairs
         {
 
             //--------------------------------Controller check for drawing logic
-            if (StateManager.currentState == GameState.SubGame)
+            if (StateManager.currentState == GameState.PlayingState)
             {
-                if (StateManager.currentMode == GameMode.PlayerVsPlayer || StateManager.currentMode == GameMode.CoOperation)
+                if (StateManager.currentMode == GameMode.MultiPlayer || StateManager.currentMode == GameMode.MultiplayerSpeed)
                 {
                     if (ControllerManager.playerOne == ControllerManager.playerTwo)
                     {
@@ -523,9 +523,9 @@ namespace Matching_Pairs
             // A second player on the same pad as player one counts as not joined.
             if (ControllerManager.playerTwoAvailable == false || (ControllerManager.playerOne == ControllerManager.playerTwo))
             {
-                if (StateManager.currentState == GameState.SubGame)
+                if (StateManager.currentState == GameState.PlayingState)
                 {
-                    if (StateManager.currentMode == GameMode.PlayerVsPlayer || StateManager.currentMode == GameMode.CoOperation)
+                    if (StateManager.currentMode == GameMode.MultiPlayer || StateManager.currentMode == GameMode.MultiplayerSpeed)
                     {
                         spriteBatch.DrawString(smallFont, "Press start on another controller to make it Player Two", new Vector2(250, 670), Color.White);
                     }
@@ -591,7 +591,7 @@ namespace Matching_Pairs
 
             // Stop on every frame in these states is harmless; Play only resumes it when not
             // already playing.
-            if (StateManager.currentState == GameState.Preamble || StateManager.currentState == GameState.SubGame)
+            if (StateManager.currentState == GameState.TitleScreen || StateManager.currentState == GameState.PlayingState)
             {
                 menuInst.Stop();
             }

@@ -139,29 +139,29 @@ namespace Matching_Pairs
             if (selectedItem == 0 && (ControllerManager.aJustPressedAny || ControllerManager.startJustPressedAny))
             {
                 // Start the match up game!!
-                StateManager.ChangeMode(GameMode.Match);
-                StateManager.ChangeState(GameState.Game);
+                StateManager.ChangeMode(GameMode.SinglePlayer);
+                StateManager.ChangeState(GameState.PlayingState);
             }
             else
                 if (selectedItem == 1 && (ControllerManager.aJustPressedAny || ControllerManager.startJustPressedAny))
                 {
                     // Start the speed match game!!
-                    StateManager.ChangeMode(GameMode.SpeedMatch);
-                    StateManager.ChangeState(GameState.Game);
+                    StateManager.ChangeMode(GameMode.SinglePlayerSpeed);
+                    StateManager.ChangeState(GameState.PlayingState);
                 }
                 else
                     if (selectedItem == 2 && (ControllerManager.aJustPressedAny || ControllerManager.startJustPressedAny))
                     {
                         // Start the memory game!!
-                        StateManager.ChangeMode(GameMode.Memory);
-                        StateManager.ChangeState(GameState.Game);
+                        StateManager.ChangeMode(GameMode.MultiPlayer);
+                        StateManager.ChangeState(GameState.PlayingState);
                     }
                     else
                         if (selectedItem == 3 && (ControllerManager.aJustPressedAny || ControllerManager.startJustPressedAny))
                         {
                             // Start the speedy memory game!!
-                            StateManager.ChangeMode(GameMode.MemorySpeed);
-                            StateManager.ChangeState(GameState.Game);
+                            StateManager.ChangeMode(GameMode.MultiplayerSpeed);
+                            StateManager.ChangeState(GameState.PlayingState);
                         }
 
             #endregion

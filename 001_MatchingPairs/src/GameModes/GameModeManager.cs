@@ -62,7 +62,7 @@ namespace Matching_Pairs.GameModes
 
         private void StateChanged(StateManager.GameStateChangedEventArgs args)
         {
-            if (args.NewState != GameState.Gameplay && currentGameMode != null)
+            if (args.NewState != GameState.PlayingState && currentGameMode != null)
             {
                 currentGameMode.StopMusic();
             }
@@ -164,9 +164,9 @@ namespace Matching_Pairs.GameModes
             multiplayerMatch.GameCompleted += (o, a) => OnMultiplayerGameCompleted(a);
             multiplayerMatch.ControllerReconnected += (o,a) => ControllerReconnected();
 
-            // Both speed rounds wrap a fresh inner game but share the same timer as their
-            // non-speed counterpart, so only one mode can be active at a time.
-            SpeedRound multiplayerSpeedMatch = new SpeedRound(new MultiplayerGame(deckOfCards, screenSize, selector, cursor, backGroundSelector) { Sounds = soundEffectManager, Timer = timer, Font = mediumFont });
+            // Each speed round wraps a fresh inner game with a timer of its own, because SpeedRound
+            // makes its timer count down.
+            SpeedRound multiplayerSpeedMatch = new SpeedRound(new MultiplayerGame(deckOfCards, screenSize, selector, cursor, backGroundSelector) { Sounds = soundEffectManager, Timer = new TwoPlayerTimer(mediumFont), Font = mediumFont });
             multiplayerSpeedMatch.GameCompleted += (o, a) => OnMultiplayerSpeedGameCompleted(a);
             multiplayerSpeedMatch.ControllerReconnected += (o, a) => ControllerReconnected();
 
@@ -174,14 +174,14 @@ namespace Matching_Pairs.GameModes
             singlePlayerMatch.GameCompleted += (o, a) => OnSinglePlayerGameCompleted(a);
             singlePlayerMatch.ControllerReconnected += (o, a) => ControllerReconnected();
 
-            SpeedRound singlePlayerSpeedMatch = new SpeedRound(new SinglePlayerGame(deckOfCards, screenSize, selector, cursor, backGroundSelector) { Sounds = soundEffectManager, Timer = singlePlayerTimer, Font = mediumFont });
+            SpeedRound singlePlayerSpeedMatch = new SpeedRound(new SinglePlayerGame(deckOfCards, screenSize, selector, cursor, backGroundSelector) { Sounds = soundEffectManager, Timer = new Timer(mediumFont), Font = mediumFont });
             singlePlayerSpeedMatch.GameCompleted += (o, a) => OnSinglePlayerSpeedGameCompleted(a);
             singlePlayerSpeedMatch.ControllerReconnected += (o, a) => ControllerReconnected();
 
-            modes[GameMode.Multiplayer] = multiplayerMatch;
-            modes[GameMode.MultiplayerSpeedRound] = multiplayerSpeedMatch;
+            modes[GameMode.MultiPlayer] = multiplayerMatch;
+            modes[GameMode.MultiplayerSpeed] = multiplayerSpeedMatch;
             modes[GameMode.SinglePlayer] = singlePlayerMatch;
-            modes[GameMode.SinglePlayerSpeedRound] = singlePlayerSpeedMatch;
+            modes[GameMode.SinglePlayerSpeed] = singlePlayerSpeedMatch;
         }
 
         private void ControllerDisconnected(object sender, EventArgs e)
@@ -203,7 +203,7 @@ namespace Matching_Pairs.GameModes
 
                 if (state.IsButtonDown(Buttons.Back) || GamePad.GetState(ControllerManager.playerTwo).IsButtonDown(Buttons.Back))
                 {
-                    StateManager.ChangeState(GameState.MenuSelect);
+                    StateManager.ChangeState(GameState.MainMenu);
                 }
             }
         }

@@ -113,8 +113,7 @@ namespace Matching_Pairs.GameModes
         }
 
         /// <summary>
-        /// The winner's name, matches and time go into the score, but the guess count is player
-        /// one's total either way.
+        /// The winner's name, matches, guesses and time go into the score.
         /// </summary>
         protected override Score GetWinningScore()
         {
@@ -123,7 +122,7 @@ namespace Matching_Pairs.GameModes
             {
                 PlayerName = GetPlayerName(winner == Player.One ? ControllerManager.playerOne : ControllerManager.playerTwo, "Guest"),
                 Matches = winner == Player.One ? totalMatches : player2TotalMatches,
-                Guesses = totalGuesses,
+                Guesses = winner == Player.One ? totalGuesses : player2Tries,
                 TotalTimeMilliseconds = winner == Player.One ? ((TwoPlayerTimer)Timer).TotalMilliseconds : ((TwoPlayerTimer)Timer).PlayerTwoTotalMilliseconds
             };
         }

@@ -1,7 +1,6 @@
 using Matching_Pairs.GameModes.Objects;
 using Microsoft.Xna.Framework;
 using MetaEngine;
-using MetaEngine.Extensions.Random;
 using MetaEngine.Graphics;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -12,7 +11,7 @@ namespace Matching_Pairs.GameModes
         public SinglePlayerGame(DeckOfCards deckOfCards, Vector2 screenSize, Selector selector, Selector cursor, BackGroundSelector backgroundSelector) : base(deckOfCards, screenSize, selector, cursor, backgroundSelector)
         {
             // This is the plain match mode on a 4x4 grid, with a 1.25 s hint.
-            Mode = GameMode.Match;
+            Mode = GameMode.SinglePlayer;
 
             width = width = 4;
             height = 4;

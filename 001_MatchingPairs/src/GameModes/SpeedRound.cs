@@ -92,7 +92,7 @@ namespace Matching_Pairs.GameModes
 			}
 			// The state change happens during Draw, so the final frame of the wrapped game is
 			// still drawn first.
-			StateManager.ChangeState(GameState.GameOverMenu);
+			StateManager.ChangeState(GameState.GameOver);
 		}
 
 		public MatchingPairGame.PlayState State { get; set; }

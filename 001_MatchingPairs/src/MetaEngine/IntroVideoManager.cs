@@ -120,7 +120,7 @@ namespace MetaEngine
             introInst.Volume = Matching_Pairs.GameModes.SoundControl.MasterVolume;
             #endregion
 
-            if (StateManager.currentState == GameState.Preamble)
+            if (StateManager.currentState == GameState.TitleScreen)
             {
                 // Both timers start together, so the logo phase begins Crop seconds before the
                 // video ends.

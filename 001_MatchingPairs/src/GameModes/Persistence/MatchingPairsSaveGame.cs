@@ -39,8 +39,8 @@ namespace Matching_Pairs.GameModes.Persistence {
             get
             {
                 if (instance == null) {
-                    // Loading needs storageDevice to be set; if it is not, the load fails and an
-                    // empty save is cached and kept for the rest of the run.
+                    // Loading needs storageDevice to be set; until it is, an empty save stands in,
+                    // and the save is read again once the storage device has been chosen.
                     instance = GetSavedGame();
                 }
                 
@@ -192,6 +192,7 @@ namespace Matching_Pairs.GameModes.Persistence {
             try {
                 // This runs on the Guide's callback, not on the Update loop.
                 storageDevice = Guide.EndShowStorageDeviceSelector(result);
+                instance = GetSavedGame();
                 IsSelectStoreDevicePending = false;
             } catch (Exception e) {
                 IsSelectStoreDevicePending = false;
