@@ -6,9 +6,12 @@ using System.Reflection;
 using System.Threading;
 using ControllerStandIn;
 using Matching_Pairs;
+using Matching_Pairs.GameModes;
+using Matching_Pairs.GameModes.Objects;
 using MetaEngine;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -91,10 +94,16 @@ namespace MatchingPairs.Tests
             }
         }
 
+        /// <summary>
+        /// Waits until the game has seen the button go down or up (pad n is PlayerIndex n here).
+        /// </summary>
         public void Hold(int pad, string button, bool down)
         {
             VirtualPads.Set(pad, button, down);
-            Frames(3);
+            var index = (PlayerIndex)(pad - 1);
+            var name = Enum.Parse<Buttons>(button);
+            Until(() => GamePad.GetState(index).IsButtonDown(name) == down, 5);
+            Frames(1);
         }
 
         public void Press(int pad, string button)
@@ -133,6 +142,104 @@ namespace MatchingPairs.Tests
             VirtualPads.Set(1, "A", false);
             if (!quit)
                 throw new TimeoutException("the main menu's fourth entry did not quit the game");
+        }
+
+        /// <summary>
+        /// Moves a menu's selection down, as a player would, until the entry is selected.
+        /// </summary>
+        public void Choose(object menu, int entry)
+        {
+            for (int i = 0; i < 4 && Do(() => Get<int>(menu, "selectedItem")) != entry; i++)
+                Press(1, "DPadDown");
+            Assert.Equal(entry, Do(() => Get<int>(menu, "selectedItem")));
+        }
+
+        /// <summary>
+        /// From the main menu's first entry to the game-mode menu's entry, then waits out the
+        /// second in which a new round takes no input.
+        /// </summary>
+        public IGameMode StartMode(int entry)
+        {
+            ToMainMenu();
+            // A Start press that claims player two holds the first entry back for 1.5 s.
+            Until(() => Get<double>(Get<object>(Game, "mainMenu"), "timer") <= 0, 5);
+            Choose(Get<object>(Game, "mainMenu"), 0);
+            Press(1, "A");
+            Until(() => StateManager.currentState == GameState.PickGameMode, 5);
+            Choose(Get<object>(Game, "subMenu"), entry);
+            Press(1, "A");
+            Until(() => StateManager.currentState == GameState.PlayingState, 5);
+            var mode = Mode();
+            Until(() => !Get<bool>(Inner(mode), "shouldBlockInputOnStart"), 5);
+            return mode;
+        }
+
+        public IGameMode Mode()
+        {
+            return Do(() => Get<IGameMode>(Get<object>(Game, "gameModeManager"), "currentGameMode"));
+        }
+
+        /// <summary>
+        /// The game that a speed round wraps, or the game itself.
+        /// </summary>
+        public static MatchingPairGame Inner(IGameMode mode)
+        {
+            return mode as MatchingPairGame ?? Get<MatchingPairGame>(mode, "game");
+        }
+
+        public void SelectCard(IGameMode mode, Vector2 target, int pad)
+        {
+            while (true)
+            {
+                var at = Do(() => Get<GridSquare>(mode.Grid, "selectedSquare").Position);
+                if (at == target)
+                    break;
+                Press(pad, at.X < target.X ? "DPadRight" : at.X > target.X ? "DPadLeft" : at.Y < target.Y ? "DPadDown" : "DPadUp");
+            }
+            Press(pad, "A");
+            Frames(10);
+        }
+
+        /// <summary>
+        /// Where the unmatched cards lie, by name.
+        /// </summary>
+        public List<List<Vector2>> Pairs(IGameMode mode)
+        {
+            return Do(() =>
+            {
+                var byName = new Dictionary<string, List<Vector2>>();
+                for (int x = 0; x < Get<int>(mode.Grid, "width"); x++)
+                    for (int y = 0; y < Get<int>(mode.Grid, "height"); y++)
+                    {
+                        var card = mode.Grid.GetCardAt(new Vector2(x, y));
+                        if (card.IsMatched)
+                            continue;
+                        if (!byName.ContainsKey(card.CardName))
+                            byName[card.CardName] = new List<Vector2>();
+                        byName[card.CardName].Add(new Vector2(x, y));
+                    }
+                return new List<List<Vector2>>(byName.Values);
+            });
+        }
+
+        public void MatchAll(IGameMode mode, int pad)
+        {
+            foreach (var positions in Pairs(mode))
+                for (int i = 0; i + 1 < positions.Count; i += 2)
+                {
+                    SelectCard(mode, positions[i], pad);
+                    SelectCard(mode, positions[i + 1], pad);
+                }
+        }
+
+        /// <summary>
+        /// Turns two cards that do not match.
+        /// </summary>
+        public void Miss(IGameMode mode, int pad)
+        {
+            var pairs = Pairs(mode);
+            SelectCard(mode, pairs[0][0], pad);
+            SelectCard(mode, pairs[1][0], pad);
         }
 
         public static T Get<T>(object owner, string field)
