@@ -244,20 +244,23 @@ namespace MatchingPairs.Tests
 
         public static T Get<T>(object owner, string field)
         {
-            var type = owner as Type ?? owner.GetType();
-            FieldInfo info = null;
-            for (; info == null && type != null; type = type.BaseType)
-                info = type.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-            return (T)info.GetValue(owner is Type ? null : owner);
+            return (T)Field(owner, field).GetValue(owner is Type ? null : owner);
         }
 
         public static void Set(object owner, string field, object value)
         {
-            var type = owner as Type ?? owner.GetType();
+            Field(owner, field).SetValue(owner is Type ? null : owner, value);
+        }
+
+        /// <summary>
+        /// A field of an object, or a static one of a type, declared on it or a base class.
+        /// </summary>
+        private static FieldInfo Field(object owner, string field)
+        {
             FieldInfo info = null;
-            for (; info == null && type != null; type = type.BaseType)
+            for (var type = owner as Type ?? owner.GetType(); info == null && type != null; type = type.BaseType)
                 info = type.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-            info.SetValue(owner is Type ? null : owner, value);
+            return info;
         }
 
         private class Pump : DrawableGameComponent
