@@ -155,17 +155,25 @@ namespace MatchingPairs.Tests
         }
 
         /// <summary>
+        /// Picks a main menu entry with A and waits for the screen it opens.
+        /// </summary>
+        public void OpenFromMainMenu(int entry, GameState state)
+        {
+            ToMainMenu();
+            // A Start press that claims player two holds some entries back for 1.5 s.
+            Until(() => Get<double>(Get<object>(Game, "mainMenu"), "timer") <= 0, 5);
+            Choose(Get<object>(Game, "mainMenu"), entry);
+            Press(1, "A");
+            Until(() => StateManager.currentState == state, 5);
+        }
+
+        /// <summary>
         /// From the main menu's first entry to the game-mode menu's entry, then waits out the
         /// second in which a new round takes no input.
         /// </summary>
         public IGameMode StartMode(int entry)
         {
-            ToMainMenu();
-            // A Start press that claims player two holds the first entry back for 1.5 s.
-            Until(() => Get<double>(Get<object>(Game, "mainMenu"), "timer") <= 0, 5);
-            Choose(Get<object>(Game, "mainMenu"), 0);
-            Press(1, "A");
-            Until(() => StateManager.currentState == GameState.PickGameMode, 5);
+            OpenFromMainMenu(0, GameState.PickGameMode);
             Choose(Get<object>(Game, "subMenu"), entry);
             Press(1, "A");
             Until(() => StateManager.currentState == GameState.PlayingState, 5);

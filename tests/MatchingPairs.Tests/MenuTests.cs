@@ -25,15 +25,6 @@ namespace MatchingPairs.Tests
             this.host = host;
         }
 
-        private void OpenFromMainMenu(int entry, GameState state)
-        {
-            host.ToMainMenu();
-            host.Until(() => Get<double>(Get<object>(host.Game, "mainMenu"), "timer") <= 0, 5);
-            host.Choose(Get<object>(host.Game, "mainMenu"), entry);
-            host.Press(1, "A");
-            host.Until(() => StateManager.currentState == state, 5);
-        }
-
         [Fact]
         public void MainMenuMovesAndWrapsTheSelectionTintsItDriftsTheCardsAndUnlocksTheStarterCards()
         {
@@ -54,9 +45,9 @@ namespace MatchingPairs.Tests
             foreach (int card in new[] { 0, 7, 12, 16, 20, 28, 30, 38, 41, 46 })
                 Assert.Contains(card, host.Do(() => MatchingPairsSaveGame.Instance.UnlockedCards));
 
-            OpenFromMainMenu(0, GameState.PickGameMode);
-            OpenFromMainMenu(1, GameState.Gallery);
-            OpenFromMainMenu(2, GameState.InstructionScreen);
+            host.OpenFromMainMenu(0, GameState.PickGameMode);
+            host.OpenFromMainMenu(1, GameState.Gallery);
+            host.OpenFromMainMenu(2, GameState.InstructionScreen);
             // In trial mode Y opens the purchase screen.
             host.ToMainMenu();
             host.Press(1, "Y");
@@ -67,12 +58,12 @@ namespace MatchingPairs.Tests
         [Fact]
         public void GameModeMenuWrapsPicksTheSelectedModeAndGoesBackWithB()
         {
-            OpenFromMainMenu(0, GameState.PickGameMode);
+            host.OpenFromMainMenu(0, GameState.PickGameMode);
             var menu = Get<object>(host.Game, "subMenu");
             host.Choose(menu, 0);
             host.Press(1, "B");
             Assert.Equal(GameState.MainMenu, host.Do(() => StateManager.currentState));
-            OpenFromMainMenu(0, GameState.PickGameMode);
+            host.OpenFromMainMenu(0, GameState.PickGameMode);
             host.Choose(menu, 0);
             host.Press(1, "DPadUp");
             host.Press(1, "Start");
@@ -93,7 +84,7 @@ namespace MatchingPairs.Tests
         [Fact]
         public void GalleryStepsToUnlockedCardsShowsBiosAndReturnsWithB()
         {
-            OpenFromMainMenu(1, GameState.Gallery);
+            host.OpenFromMainMenu(1, GameState.Gallery);
             Assert.Equal(0, Gallery.selectedItem);
             // Right skips the locked cards; up and down move one card.
             int next = host.Do(() => MatchingPairsSaveGame.Instance.UnlockedCards.Where(c => c > 0).Min());
@@ -119,7 +110,7 @@ namespace MatchingPairs.Tests
         [Fact]
         public void HowToPlayTurnsItsFourPagesAndReturns()
         {
-            OpenFromMainMenu(2, GameState.InstructionScreen);
+            host.OpenFromMainMenu(2, GameState.InstructionScreen);
             host.Do(() => Set(typeof(Instructions), "currentScreen", 0));
             for (int i = 0; i < 4; i++)
                 host.Press(1, "DPadRight");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ControllerStandIn;
@@ -64,20 +65,30 @@ namespace MatchingPairs.Tests
             host.ToMainMenu();
         }
 
+        /// <summary>
+        /// Matches every pair of the last round with the pad, and checks the game-over screen and
+        /// the score kept for every match, with its time.
+        /// </summary>
+        private Score FinishLastRound(IGameMode mode, int pad, List<Score> scores)
+        {
+            int kept = host.Do(() => scores.Count);
+            int pairs = host.Pairs(mode).Count;
+            host.MatchAll(mode, pad);
+            host.Until(() => StateManager.currentState == GameState.GameOver, 3);
+            Assert.Equal(kept + 1, host.Do(() => scores.Count));
+            var score = host.Do(() => scores.Last());
+            Assert.Equal(pairs, score.Matches);
+            Assert.True(score.TotalTimeMilliseconds > 0);
+            return score;
+        }
+
         [Fact]
         public void SinglePlayerGameEndsAfterRoundFortyOnTheGameOverScreenAndKeepsTheScore()
         {
             var mode = host.StartMode(0);
             host.Do(() => Set(Inner(mode), "round", 40));
             host.Press(1, "A");
-            int scores = host.Do(() => MatchingPairsSaveGame.Instance.SinglePlayerScores.Count);
-            int pairs = host.Pairs(mode).Count;
-            host.MatchAll(mode, 1);
-            host.Until(() => StateManager.currentState == GameState.GameOver, 3);
-            var score = host.Do(() => MatchingPairsSaveGame.Instance.SinglePlayerScores.Last());
-            Assert.Equal(scores + 1, host.Do(() => MatchingPairsSaveGame.Instance.SinglePlayerScores.Count));
-            Assert.Equal(pairs, score.Matches);
-            Assert.True(score.TotalTimeMilliseconds > 0);
+            FinishLastRound(mode, 1, MatchingPairsSaveGame.Instance.SinglePlayerScores);
             host.ToMainMenu();
         }
 
@@ -134,16 +145,9 @@ namespace MatchingPairs.Tests
             host.Miss(mode, 1);
             Assert.Equal(Player.Two, host.Do(() => Get<Player>(game, "currentPlayer")));
             host.Until(() => !Get<bool>(game, "isShowingHint"), 3);
-            int scores = host.Do(() => MatchingPairsSaveGame.Instance.MultiplayerScores.Count);
-            int pairs = host.Pairs(mode).Count;
-            host.MatchAll(mode, 2);
-            host.Until(() => StateManager.currentState == GameState.GameOver, 3);
-            var score = host.Do(() => MatchingPairsSaveGame.Instance.MultiplayerScores.Last());
-            Assert.Equal(scores + 1, host.Do(() => MatchingPairsSaveGame.Instance.MultiplayerScores.Count));
+            var score = FinishLastRound(mode, 2, MatchingPairsSaveGame.Instance.MultiplayerScores);
             // Player two won, matching every pair at a guess each; player one guessed once.
-            Assert.Equal(pairs, score.Matches);
-            Assert.Equal(pairs, score.Guesses);
-            Assert.True(score.TotalTimeMilliseconds > 0);
+            Assert.Equal(score.Matches, score.Guesses);
             host.ToMainMenu();
         }
 
