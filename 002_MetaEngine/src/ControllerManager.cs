@@ -690,9 +690,10 @@ namespace MetaEngine
             {
                 if (GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed)
                 {
-                    // Player one skips the pad player two holds, unless player one's current pad
-                    // (pad1State from the last Update) reports disconnected.
-                    if (playerTwo != PlayerIndex.One || pad1State.IsConnected == false)
+                    // Player one skips the pad player two has claimed (playerTwo is One until
+                    // then), unless player one's current pad (pad1State from the last Update)
+                    // reports disconnected.
+                    if (playerTwo != PlayerIndex.One || !playerTwoSet || pad1State.IsConnected == false)
                     {
                         playerOne = PlayerIndex.One;
                         playerOneAvailable = true;

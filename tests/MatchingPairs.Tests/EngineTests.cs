@@ -184,6 +184,22 @@ namespace MatchingPairs.Tests
                 shown.SetPosition = new Vector2(3, 5);
                 helper.Render();
 
+                // Drawn depth-sorted, flipped and above the lime sprite drawn after it.
+                batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.SaveState);
+                new Sprite(Solid(device, 2, 1, x => x < 1 ? Color.Red : Color.Blue), new Vector2(3, 3)) { SpriteEffects = SpriteEffects.FlipHorizontally, Layer = 0.5f }.Draw(batch);
+                new Sprite(Solid(device, 1, 1, x => Color.Lime), new Vector2(3, 3)) { Layer = 0.2f }.Draw(batch);
+                batch.End();
+
+                // Both overloads keep the frame they are given; a sprite that does not loop stays
+                // on its last frame.
+                var twoFrames = Solid(device, 4, 2, x => x < 2 ? Color.Red : Color.Blue);
+                new AnimatedSprite(twoFrames, new Vector2(0, 7), null, Vector2.One, Color.White, 0f, Vector2.Zero, 0.1f, Vector2.Zero, Vector2.UnitX, new Vector2(2, 1), new Vector2(2, 2), Vector2.Zero).Draw(new GameTime(), batch);
+                new AnimatedSprite(twoFrames, new Vector2(3, 7), null, Vector2.One, Color.White, 0f, Vector2.Zero, true, 0.1f, 50, Vector2.Zero, Vector2.UnitX, new Vector2(2, 1), new Vector2(2, 2), Vector2.Zero, false).Draw(new GameTime(), batch);
+                var once = new AnimatedSprite(twoFrames, new Vector2(6, 7), null, Vector2.One, Color.White, 0f, Vector2.Zero, true, 0.1f, 50, Vector2.Zero, Vector2.Zero, new Vector2(2, 1), new Vector2(2, 2), Vector2.Zero, true, false, true);
+                for (int i = 0; i < 2; i++)
+                    once.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(60)), Rectangle.Empty);
+                once.Draw(new GameTime(), batch);
+
                 device.SetRenderTarget(null);
                 var data = new Color[64];
                 target.GetData(data);
@@ -196,6 +212,11 @@ namespace MatchingPairs.Tests
             Assert.Equal(Color.Lime, At(1, 5));
             Assert.Equal(Color.Black, At(5, 5));
             Assert.Equal(Color.Black, At(4, 6));
+            Assert.Equal(Color.Blue, At(3, 3));
+            Assert.Equal(Color.Red, At(4, 3));
+            Assert.Equal(Color.Blue, At(0, 7));
+            Assert.Equal(Color.Blue, At(3, 7));
+            Assert.Equal(Color.Blue, At(6, 7));
         }
     }
 }

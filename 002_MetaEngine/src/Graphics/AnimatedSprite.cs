@@ -45,18 +45,14 @@ namespace MetaEngine.Graphics
             IsStarted = isStarted;
         }
 
-        /// <summary>
-        /// Sheet size is derived from the texture and rounded to the nearest frame: 256x128 with
-        /// 64x64 frames gives 4x2, and a 250-wide texture gives 3.9 + 0.5, so 4 columns.
-        /// </summary>
         public AnimatedSprite(Texture2D texture, Vector2 position, Rectangle? source, Vector2 scale, Color tint, float rotationRadians, Vector2 velocity, bool visible, float layer,
                               int millisecondsPerFrame, Vector2 collisionOffset, Vector2 currentFrame, Vector2 sheetSize, Vector2 frameSize, Vector2 speed, bool isAnimating) : 
-            this(texture, position, source, scale, tint, rotationRadians, velocity, visible, layer, millisecondsPerFrame, Vector2.One, Vector2.Zero, new Vector2((int)(texture.Width / frameSize.X + 0.5f), (int)(texture.Height / frameSize.Y + 0.5f)), frameSize, Vector2.Zero, isAnimating, true, true)
+            this(texture, position, source, scale, tint, rotationRadians, velocity, visible, layer, millisecondsPerFrame, collisionOffset, currentFrame, sheetSize, frameSize, speed, isAnimating, true, true)
         {
         }
 
         public AnimatedSprite(Texture2D texture, Vector2 position, Rectangle? source, Vector2 scale, Color tint, float rotationRadians, Vector2 velocity, float layer, Vector2 collisionOffset,
-                              Vector2 currentFrame, Vector2 sheetSize, Vector2 frameSize, Vector2 speed) : this(texture, position, source, scale, tint, rotationRadians, velocity, true, layer, 50, Vector2.One, Vector2.Zero, new Vector2((int)(texture.Width / frameSize.X + 0.5f), (int)(texture.Height / frameSize.Y + 0.5f)), frameSize, Vector2.Zero, true, true, true)
+                              Vector2 currentFrame, Vector2 sheetSize, Vector2 frameSize, Vector2 speed) : this(texture, position, source, scale, tint, rotationRadians, velocity, true, layer, 50, collisionOffset, currentFrame, sheetSize, frameSize, speed, true, true, true)
         {
         }
 
@@ -186,8 +182,8 @@ namespace MetaEngine.Graphics
                     timeSinceLastFrame = 0;
                     CurrentFrame.X++;
 
-                    // Past the last column it moves to the next row, and past the last row it
-                    // always wraps back to (0,0).
+                    // Past the last column it moves to the next row. Past the last row it wraps
+                    // back to (0,0) when it loops, and otherwise stops on the last frame.
                     if (CurrentFrame.X >= SheetSize.X)
                     {
                         CurrentFrame.X = 0;
@@ -195,7 +191,14 @@ namespace MetaEngine.Graphics
 
                         if (CurrentFrame.Y >= SheetSize.Y)
                         {
-                            CurrentFrame.Y = 0;
+                            if (Loop)
+                            {
+                                CurrentFrame.Y = 0;
+                            }
+                            else
+                            {
+                                CurrentFrame = SheetSize - Vector2.One;
+                            }
                         }
                     }
                 }
@@ -284,7 +287,7 @@ namespace MetaEngine.Graphics
         {
             CurrentFrame = Vector2.Zero;
             IsStarted = false;
-            secondsSinceLastFrame = 0;
+            timeSinceLastFrame = 0;
         }
         #endregion
 

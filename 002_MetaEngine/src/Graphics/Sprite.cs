@@ -154,7 +154,7 @@ namespace MetaEngine.Graphics
         public virtual void Draw(CustomSpriteBatch spriteBatch)
         {
             spriteBatch.Draw(Texture2, SetPosition, Source, Tint, RotationRadians,
-                             Origin, Scale, SpriteEffects.None, 0f);
+                             Origin, Scale, SpriteEffects, Layer);
         }
         #endregion
     }

@@ -51,7 +51,7 @@ namespace MetaEngine.Graphics
                 if(iSprite.Visible)
                 {
                     SpriteBatch.Draw(iSprite.Texture2,iSprite.SetPosition,iSprite.Source,iSprite.Tint,iSprite.RotationRadians,
-                        Vector2.Zero,iSprite.Scale,iSprite.SpriteEffects,0f);
+                        Vector2.Zero,iSprite.Scale,iSprite.SpriteEffects,iSprite.Layer);
                 }
 
             }
