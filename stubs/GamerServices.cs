@@ -35,7 +35,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class SignedInGamer
     {
         public string Gamertag { get; set; }
-        public string Tag { get; set; }
         public bool IsSignedInToLive { get; set; }
         public GamerPrivileges Privileges { get; } = new GamerPrivileges();
         public GamerPresence Presence { get; } = new GamerPresence();

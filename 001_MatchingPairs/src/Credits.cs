@@ -39,8 +39,7 @@ namespace Matching_Pairs
                 timer = 30;
                 StateManager.NextState();
             }
-
-            if (ControllerManager.startJustPressedAny ||
+            else if (ControllerManager.startJustPressedAny ||
                 ControllerManager.aJustPressedAny ||
                 ControllerManager.backJustPressedAny ||
                 ControllerManager.bJustPressedAny)

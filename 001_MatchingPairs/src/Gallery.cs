@@ -774,11 +774,10 @@ namespace Matching_Pairs
 
             for (int i = 0; i < noOfItems; i++)
             {
-                // This label prints the zero-based index. The side-card labels use cardNo, which
-                // is one-based.
+                // One-based, like the side-card labels.
                 if (i == selectedItem && (MatchingPairsSaveGame.Instance.UnlockedCards.Contains(selectedItem) == false))
                 {
-                    spriteBatch.DrawString(fontMedium, i.ToString(), new Vector2(620, 350), Color.White);
+                    spriteBatch.DrawString(fontMedium, (i + 1).ToString(), new Vector2(620, 350), Color.White);
 
                 }
                 // One-based number for the locked labels, so card i = 0 shows as 1.

@@ -32,11 +32,9 @@ namespace Matching_Pairs
 
         public void Draw(CustomSpriteBatch spriteBatch, Microsoft.Xna.Framework.GameTime gameTime)
         {
-            // The loop runs over the count of SinglePlayerScores but reads
-            // SinglePlayerSpeedScores, so both lists must be at least as long as that count.
             for (var i = 0; i < MatchingPairsSaveGame.Instance.SinglePlayerScores.Count; i++)
             {
-                spriteBatch.DrawString(ContentLoader.largeFont, MPSave.SinglePlayerSpeedScores[i].ToString(), new Vector2(20, i * 50), Color.White);
+                spriteBatch.DrawString(ContentLoader.largeFont, MatchingPairsSaveGame.Instance.SinglePlayerScores[i].ToString(), new Vector2(20, i * 50), Color.White);
             }
         }
     }

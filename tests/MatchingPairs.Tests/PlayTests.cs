@@ -79,6 +79,8 @@ namespace MatchingPairs.Tests
             var score = host.Do(() => scores.Last());
             Assert.Equal(pairs, score.Matches);
             Assert.True(score.TotalTimeMilliseconds > 0);
+            var gameOverScreen = host.Do(() => Get<object>(Get<object>(host.Game, "gameModeManager"), "gameOverScreen"));
+            Assert.Contains("took " + score.Guesses + " guesses", host.Do(() => Get<string>(gameOverScreen, "gameOverMessage")));
             return score;
         }
 
@@ -220,6 +222,7 @@ namespace MatchingPairs.Tests
                     Set(typeof(MatchingPairsSaveGame), "storageDevice", null);
                     Assert.Empty(MatchingPairsSaveGame.Instance.UnlockedCards);
                     MatchingPairsSaveGame.ChooseStorageDevice();
+                    Assert.False(MatchingPairsSaveGame.IsSelectStoreDevicePending);
                 }
                 finally
                 {

@@ -86,6 +86,7 @@ namespace Matching_Pairs.GameModes
         private void OnSinglePlayerGameCompleted(GameCompletedEventArgs args)
         {
             isGameOver = true;
+            gameOverScreen.SetGameOverMessage(args.Score);
 
             if (MatchingPairsSaveGame.IsStorageDeviceSetup)
             {
@@ -101,6 +102,7 @@ namespace Matching_Pairs.GameModes
         private void OnSinglePlayerSpeedGameCompleted(GameCompletedEventArgs args)
         {
             isGameOver = true;
+            gameOverScreen.SetGameOverMessage(args.Score);
 
             if (MatchingPairsSaveGame.IsStorageDeviceSetup)
             {
@@ -116,6 +118,7 @@ namespace Matching_Pairs.GameModes
         private void OnMultiplayerGameCompleted(GameCompletedEventArgs args)
         {
             isGameOver = true;
+            gameOverScreen.SetGameOverMessage(args.Score);
 
             if (MatchingPairsSaveGame.IsStorageDeviceSetup)
             {
@@ -131,6 +134,7 @@ namespace Matching_Pairs.GameModes
         private void OnMultiplayerSpeedGameCompleted(GameCompletedEventArgs args)
         {
             isGameOver = true;
+            gameOverScreen.SetGameOverMessage(args.Score);
 
             if (MatchingPairsSaveGame.IsStorageDeviceSetup)
             {

@@ -12,20 +12,20 @@ namespace Matching_Pairs.GameModes {
         public void Update(GameTime gameTime) {
             const Keys key = Keys.Enter;
 
-            // Only the Enter key is read here, not a gamepad.
-            if(Keyboard.GetState().IsKeyDown(key))
+            // Enter, or a face or menu button on any pad, goes back to the main menu.
+            if(Keyboard.GetState().IsKeyDown(key) || ControllerManager.aJustPressedAny || ControllerManager.bJustPressedAny ||
+               ControllerManager.backJustPressedAny || ControllerManager.startJustPressedAny)
                 StateManager.ChangeState(GameState.MainMenu);
         }
 
         public SpriteFont Font { get; set; }
 
         public void SetGameOverMessage(Score score) {
-            // The message is stored here, while Draw prints a fixed text.
             gameOverMessage = string.Format("Well done you took {0} guesses to complete all {1} matches!", score.Guesses, score.Matches);
         }
 
         public void Draw(CustomSpriteBatch spriteBatch) {
-            spriteBatch.DrawString(Font, "Well Done! You have completed all levels!", new Vector2(200, 200), Color.AliceBlue);
+            spriteBatch.DrawString(Font, gameOverMessage, new Vector2(200, 200), Color.AliceBlue);
         }
     }
 }

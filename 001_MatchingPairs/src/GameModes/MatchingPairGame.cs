@@ -277,6 +277,7 @@ namespace Matching_Pairs.GameModes
             blinkOn = true;
             round = 1;
             numberOfMatches = 0;
+            isLevelCompleting = false;
             State = PlayState.WaitingForStart;
             isPaused = false;
             Timer.Reset();

@@ -36,7 +36,7 @@ namespace Matching_Pairs.GameModes.Objects
 
 		public void Play(string name)
 		{
-			soundEffects[name].Play(SoundControl.MasterVolume, 0.5f, 0.5f);
+			soundEffects[name].Play(SoundControl.MasterVolume, 0f, 0f);
 		}
 
 		public void PlayMusic(string name)

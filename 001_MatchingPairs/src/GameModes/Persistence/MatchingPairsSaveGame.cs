@@ -145,24 +145,24 @@ namespace Matching_Pairs.GameModes.Persistence {
             try {
                 var container = GetContainer();
 
-                var filepath = Path.Combine(container.Path, SAVE_GAME_FILE);
+                try {
+                    var filepath = Path.Combine(container.Path, SAVE_GAME_FILE);
 
-                // The old file is deleted first because OpenOrCreate does not truncate, so a
-                // shorter write would leave old bytes after the new XML.
-                if (File.Exists(filepath)) {
-                    File.Delete(filepath);
+                    // The new XML is written to a file of its own first, so a failed write leaves
+                    // the old save as it was; only then does it take the old file's place.
+                    using (var stream = File.Create(filepath + ".new")) {
+                        SERIALISER.Serialize(stream, this);
+                    }
+
+                    if (File.Exists(filepath)) {
+                        File.Delete(filepath);
+                    }
+
+                    File.Move(filepath + ".new", filepath);
                 }
-
-                var stream = GetSavedGameStream(container);
-
-                SERIALISER.Serialize(stream, this);
-
-                // If serialising throws, the stream and container are not closed here; the error
-                // is only recorded in LastException.
-                stream.Flush();
-                stream.Close();
-
-                container.Dispose();
+                finally {
+                    container.Dispose();
+                }
             }
             catch (Exception e) {
                 LastException = e.ToString();
@@ -176,10 +176,10 @@ namespace Matching_Pairs.GameModes.Persistence {
                 if (!Guide.IsVisible)
                 {
 
-                    Guide.BeginShowStorageDeviceSelector(ControllerManager.playerOne, SelectStorageDeviceCallBack, null);
-                    // Set after the call returns; the callback clears it again whether the
-                    // selection worked or failed.
+                    // Set before the call, since the callback may run before it returns; the
+                    // callback clears it again whether the selection worked or failed.
                     IsSelectStoreDevicePending = true;
+                    Guide.BeginShowStorageDeviceSelector(ControllerManager.playerOne, SelectStorageDeviceCallBack, null);
                 }
             } catch (Exception e) {
                 IsSelectStoreDevicePending = false;
@@ -245,7 +245,7 @@ namespace Matching_Pairs.GameModes.Persistence {
             SignedInGamer gamer = Gamer.SignedInGamers[ControllerManager.playerOne];
             // Each profile gets its own container named after its gamer tag; with no one signed in
             // on player one's controller, the shared "AllPlayers" container is used.
-            return STORAGE_CONTAINER + (gamer == null ? "AllPlayers" : gamer.Tag);
+            return STORAGE_CONTAINER + (gamer == null ? "AllPlayers" : gamer.Gamertag);
         }
     }
 }
